@@ -1,0 +1,8 @@
+namespace TypingCollectionEditor
+{
+    public class TccInterface
+    {
+        public string Name { get; set; }
+        public string fullPath;
+    }
+}

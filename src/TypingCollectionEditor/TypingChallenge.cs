@@ -1,0 +1,8 @@
+namespace TypingCollectionEditor
+{
+    public class TypingChallenge
+    {
+        public string displayText;
+        public string referenceText;
+    }
+}

@@ -1,0 +1,7 @@
+namespace TypingCollectionEditor
+{
+    public class TypingContextModel
+    {
+        public string name;
+    }
+}

@@ -1,0 +1,8 @@
+namespace TypingCollectionEditor
+{
+    public class TypingLanguage
+    {
+        public string id;
+        public string name;
+    }
+}
