@@ -114,9 +114,8 @@ namespace TypingCollectionEditor
                 newTls.AddRange(fm.GetObjectsFromFiles<TypingLanguage>());
             }
 
-            // Distinct uses TypingLanguage's own equality, so it may keep two entries with the
-            // same id. Contexts below are deduplicated by name instead.
-            newTls = newTls.Distinct().ToList();
+            // Deduplicated by id, first occurrence kept, as contexts are by name below.
+            newTls = newTls.GroupBy(tl => tl.id).Select(group => group.First()).ToList();
 
             for (int j = 0; j < newTls.Count; j++)
             {
@@ -355,10 +354,10 @@ namespace TypingCollectionEditor
             }
 
             // Selecting the first entry raises TccList_SelectionChanged, which loads that
-            // collection. hasTcc counts files found, not files that parsed.
+            // collection. hasTcc counts collections that parsed, not files found.
             tccList.SelectedIndex = 0;
 
-            bool hasTcc = filesLoaded > 0;
+            bool hasTcc = TccInterfaces.Count > 0;
 
             SwitchTccSelectionAndConfiguration(hasTcc);
 
@@ -496,9 +495,8 @@ namespace TypingCollectionEditor
 
         private void TccList_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
         {
-            // Stops the -1 that comes from clearing the list. The upper check allows Count itself,
-            // one past the end.
-            if (tccList.SelectedIndex < 0 || tccList.SelectedIndex > TccInterfaces.Count)
+            // Stops the -1 that comes from clearing the list, and any index past the end.
+            if (tccList.SelectedIndex < 0 || tccList.SelectedIndex >= TccInterfaces.Count)
             {
                 return;
             }
