@@ -533,7 +533,7 @@ namespace TypingCollectionEditor
                 return;
             }
 
-            string tlName = ((TypingLanguageInterface)AddTlList.SelectedValue).Id;
+            string tlId = ((TypingLanguageInterface)AddTlList.SelectedValue).Id;
             // Reset to -1 so the same entry can be picked again; the reset re-enters this handler
             // and returns early.
             AddTlList.SelectedIndex = -1;
@@ -542,17 +542,17 @@ namespace TypingCollectionEditor
             {
                 for (int j = 0; j < currentTcc.compatibleLanguages.Length; j++)
                 {
-                    if (currentTcc.compatibleLanguages[j] == tlName)
+                    if (currentTcc.compatibleLanguages[j] == tlId)
                     {
                         return;
                     }
                 }
 
-                currentTcc.compatibleLanguages = currentTcc.compatibleLanguages.Concat(new string[] { tlName }).ToArray();
+                currentTcc.compatibleLanguages = currentTcc.compatibleLanguages.Concat(new string[] { tlId }).ToArray();
             }
             else
             {
-                currentTcc.compatibleLanguages = new string[] { tlName };
+                currentTcc.compatibleLanguages = new string[] { tlId };
             }
 
             ModifyCurrentTcc();
