@@ -506,11 +506,11 @@ namespace TypingCollectionEditor
 
         private void CurrentTcm_Click(object sender, RoutedEventArgs e)
         {
-            FrameworkElement sender2 = e.Source as FrameworkElement;
+            FrameworkElement chip = e.Source as FrameworkElement;
             List<string> newTcms = currentTcc.contextKeys.ToList();
             // The chip's Tag is the id for languages and the name for contexts, matching what is
             // stored in the collection arrays. Remove drops only the first match.
-            newTcms.Remove(sender2.Tag.ToString());
+            newTcms.Remove(chip.Tag.ToString());
             currentTcc.contextKeys = newTcms.ToArray();
 
             ModifyCurrentTcc();
@@ -518,9 +518,9 @@ namespace TypingCollectionEditor
 
         private void CurrentTl_Click(object sender, RoutedEventArgs e)
         {
-            FrameworkElement sender2 = e.Source as FrameworkElement;
+            FrameworkElement chip = e.Source as FrameworkElement;
             List<string> newTls = currentTcc.compatibleLanguages.ToList();
-            newTls.Remove(sender2.Tag.ToString());
+            newTls.Remove(chip.Tag.ToString());
             currentTcc.compatibleLanguages = newTls.ToArray();
 
             ModifyCurrentTcc();
