@@ -361,9 +361,8 @@ namespace TypingCollectionEditor
 
             SwitchTccSelectionAndConfiguration(hasTcc);
 
-            // A non-short-circuit '&' on bools; the result is the same as '&&'.
-            AddTcm.IsEnabled = TcmInterfaces.Count > 0 & hasTcc;
-            AddTl.IsEnabled = TlInterfaces.Count > 0 & hasTcc;
+            AddTcm.IsEnabled = TcmInterfaces.Count > 0 && hasTcc;
+            AddTl.IsEnabled = TlInterfaces.Count > 0 && hasTcc;
             AddTc.IsEnabled = hasTcc;
             DeleteTcc.IsEnabled = hasTcc;
             OpenTcc.IsEnabled = hasTcc;
